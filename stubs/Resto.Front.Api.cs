@@ -10,9 +10,6 @@ namespace Resto.Front.Api
     {
     }
 
-    /// <summary>
-    /// The terminal's own log.
-    /// </summary>
     public interface ILog
     {
         void Info(string message);
@@ -44,7 +41,6 @@ namespace Resto.Front.Api
 
 namespace Resto.Front.Api.Attributes
 {
-    [AttributeUsage(AttributeTargets.Class)]
     public sealed class PluginLicenseModuleIdAttribute : Attribute
     {
         public PluginLicenseModuleIdAttribute(int moduleId)

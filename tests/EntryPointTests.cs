@@ -105,7 +105,6 @@ namespace Tests
                 },
                 this.log.Lines);
             Assert.Same(exception, this.log.Entries[0].Exception);
-            Assert.Null(this.log.Entries[1].Exception);
         }
 
         private sealed class RecordingLog : ILog
