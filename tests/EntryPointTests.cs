@@ -90,7 +90,7 @@ namespace Tests
                 logger.Information("Information");
                 logger.Warning("Warning");
                 logger.Debug("Debug");
-                logger.Fatal("Fatal");
+                logger.Fatal(exception, "Fatal");
             }
 
             Assert.Equal(
@@ -101,10 +101,11 @@ namespace Tests
                     ("Info", "Information"),
                     ("Warn", "Warning"),
                     ("Warn", "Debug"),
-                    ("Warn", "Fatal")
+                    ("Error", "Fatal")
                 },
                 this.log.Lines);
             Assert.Same(exception, this.log.Entries[0].Exception);
+            Assert.Same(exception, this.log.Entries[5].Exception);
         }
 
         private sealed class RecordingLog : ILog

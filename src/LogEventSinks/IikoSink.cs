@@ -20,13 +20,13 @@ namespace Plugin.LogEventSinks
         {
             var message = logEvent.RenderMessage(_formatProvider);
 
-            // Errors keep their exception; Information maps to Info; every other level, including
-            // Debug, Verbose and Fatal, is written as a warning.
-            if (logEvent.Level == LogEventLevel.Error && logEvent.Exception != null)
+            // Errors and Fatal keep their exception; Information maps to Info; every other level,
+            // including Debug and Verbose, is written as a warning.
+            if (logEvent.Level >= LogEventLevel.Error && logEvent.Exception != null)
             {
                 PluginContext.Log.Error(message, logEvent.Exception);
             }
-            else if (logEvent.Level == LogEventLevel.Error)
+            else if (logEvent.Level >= LogEventLevel.Error)
             {
                 PluginContext.Log.Error(message);
             }
