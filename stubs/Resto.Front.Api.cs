@@ -45,10 +45,7 @@ namespace Resto.Front.Api.Attributes
     {
         public PluginLicenseModuleIdAttribute(int moduleId)
         {
-            this.ModuleId = moduleId;
         }
-
-        public int ModuleId { get; }
     }
 }
 

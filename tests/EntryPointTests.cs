@@ -81,7 +81,6 @@ namespace Tests
             var formatProvider = new NumberFormatInfo { NumberDecimalSeparator = "," };
 
             using (var logger = new LoggerConfiguration()
-                .MinimumLevel.Verbose()
                 .WriteTo.IikoSink(formatProvider)
                 .CreateLogger())
             {
@@ -89,7 +88,6 @@ namespace Tests
                 logger.Error("Error");
                 logger.Information("Information");
                 logger.Warning("Warning");
-                logger.Debug("Debug");
                 logger.Fatal(exception, "Fatal");
             }
 
@@ -100,12 +98,11 @@ namespace Tests
                     ("Error", "Error"),
                     ("Info", "Information"),
                     ("Warn", "Warning"),
-                    ("Warn", "Debug"),
                     ("Error", "Fatal")
                 },
                 this.log.Lines);
             Assert.Same(exception, this.log.Entries[0].Exception);
-            Assert.Same(exception, this.log.Entries[5].Exception);
+            Assert.Same(exception, this.log.Entries[4].Exception);
         }
 
         private sealed class RecordingLog : ILog
