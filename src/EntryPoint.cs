@@ -70,26 +70,26 @@ namespace Plugin
             // integration code.
             Log.Logger = loggerConfiguration.CreateLogger();
 
-            void SentryConfiguration(SentrySerilogOptions item)
+            void SentryConfiguration(SentrySerilogOptions options)
             {
-                item.Dsn = Consts.SentryDsn;
-                item.SendDefaultPii = true;
-                item.StackTraceMode = StackTraceMode.Enhanced;
-                item.MaxBreadcrumbs = 100;
-                item.Environment = Consts.ReleaseType;
-                item.Release = Consts.ReleaseVersion;
+                options.Dsn = Consts.SentryDsn;
+                options.SendDefaultPii = true;
+                options.StackTraceMode = StackTraceMode.Enhanced;
+                options.MaxBreadcrumbs = 100;
+                options.Environment = Consts.ReleaseType;
+                options.Release = Consts.ReleaseVersion;
 
                 // Information and above become breadcrumbs; only Warning and above are sent to
                 // Sentry as events.
-                item.MinimumBreadcrumbLevel = LogEventLevel.Information;
-                item.MinimumEventLevel = LogEventLevel.Warning;
+                options.MinimumBreadcrumbLevel = LogEventLevel.Information;
+                options.MinimumEventLevel = LogEventLevel.Warning;
 
-                item.DefaultTags.Add("ProjectName", Consts.ProjectName);
-                item.DefaultTags.Add("SourceName", Consts.SourceName);
-                item.DefaultTags.Add("ReleaseVersion", Consts.ReleaseVersion);
-                item.DefaultTags.Add("ReleaseType", Consts.ReleaseType);
+                options.DefaultTags.Add("ProjectName", Consts.ProjectName);
+                options.DefaultTags.Add("SourceName", Consts.SourceName);
+                options.DefaultTags.Add("ReleaseVersion", Consts.ReleaseVersion);
+                options.DefaultTags.Add("ReleaseType", Consts.ReleaseType);
 
-                AddIikoTags(item);
+                AddIikoTags(options);
             }
         }
 
@@ -97,16 +97,16 @@ namespace Plugin
         /// Reads the host terminal and restaurant while the logger is being built; a failure here
         /// aborts the whole startup.
         /// </summary>
-        private static void AddIikoTags(SentrySerilogOptions item)
+        private static void AddIikoTags(SentrySerilogOptions options)
         {
             var terminal = PluginContext.Operations.GetHostTerminal();
-            item.DefaultTags.Add("TerminalId", terminal.Id.ToString());
-            item.DefaultTags.Add("TerminalName", terminal.Name);
+            options.DefaultTags.Add("TerminalId", terminal.Id.ToString());
+            options.DefaultTags.Add("TerminalName", terminal.Name);
 
             var restaurant = PluginContext.Operations.GetHostRestaurant();
-            item.DefaultTags.Add("RestaurantName", restaurant.Name);
+            options.DefaultTags.Add("RestaurantName", restaurant.Name);
             // The tag key is the property name, "DepartmentCode".
-            item.DefaultTags.Add(nameof(restaurant.DepartmentCode), restaurant.DepartmentCode);
+            options.DefaultTags.Add(nameof(restaurant.DepartmentCode), restaurant.DepartmentCode);
         }
 
         /// <summary>
