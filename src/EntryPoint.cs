@@ -17,8 +17,6 @@ using Serilog;
 using Serilog.Events;
 using Serilog.Sinks.Http;
 
-using Consts = Plugin.Consts;
-
 namespace Plugin
 {
     [PluginLicenseModuleId(Consts.PluginLicenseModuleId)]
@@ -39,7 +37,7 @@ namespace Plugin
                 this.InitializeComponents();
                 ViewSession.Initialize();
 
-                global::SailPlayPlugin.Plugin.Run(this.subscriptions, Consts.ProjectName, Consts.ReleaseType, Consts.ReleaseVersion);
+                SailPlayPlugin.Plugin.Run(this.subscriptions, Consts.ProjectName, Consts.ReleaseType, Consts.ReleaseVersion);
             }
             catch (Exception e)
             {
@@ -118,7 +116,7 @@ namespace Plugin
             {
                 // InvalidComObjectException is ignored here and below, since COM objects may
                 // already be released on shutdown.
-                global::SailPlayPlugin.Plugin.Stop();
+                SailPlayPlugin.Plugin.Stop();
             }
             catch (System.Runtime.InteropServices.InvalidComObjectException)
             {
