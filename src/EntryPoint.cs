@@ -156,7 +156,7 @@ namespace Plugin
             Log.CloseAndFlush();
 
             // Written directly to the terminal log because the Serilog logger is already closed.
-            PluginContext.Log.Info($"Plugin stopped.");
+            PluginContext.Log.Info("Plugin stopped.");
         }
     }
 }
